@@ -88,7 +88,7 @@ public class GameManager : MonoBehaviour {
 
 	void Start() {
 		for (int i = 0; i < Portraits[SelectedPortrait].Masks.Count; i++) {
-			Portraits[SelectedPortrait].Masks[i].onHit += BeatManager_onHit;
+			Portraits[SelectedPortrait].Masks[i].onClick += BeatManager_onHit;
 		}
 		
 		if (Application.isPlaying)
