@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine's objects: Object, GameObject, Component, MonoBehaviour, Transform.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
