@@ -57,9 +57,13 @@ public static class Player {
 		}
 	}
 
+	public static GameObject Find(string name) {
+		return Engine.Objects.FirstOrDefault(o => o.name == name && o.activeInHierarchy);
+	}
+
 	// A press at the centre of the live object of that name, in the next frame.
 	public static void Press(string name, bool touch) {
-		GameObject target = Engine.Objects.FirstOrDefault(o => o.name == name && o.activeInHierarchy);
+		GameObject target = Find(name);
 		if (target == null)
 			Console.WriteLine("No live object " + name);
 		else

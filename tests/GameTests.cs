@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Linq;
 using System.Net;
 using System.Threading;
 using UnityEngine;
@@ -42,12 +41,8 @@ public class GameTests : IDisposable {
 		Engine.Step(0.05f);
 	}
 
-	static GameObject Find(string name) {
-		return Engine.Objects.FirstOrDefault(o => o.name == name && o.activeInHierarchy);
-	}
-
 	static string TextOf(string name) {
-		return Find(name).GetComponent<Text>().text;
+		return Player.Find(name).GetComponent<Text>().text;
 	}
 
 	static void ToGameplay(string hero = "Hero1") {
@@ -67,7 +62,7 @@ public class GameTests : IDisposable {
 	public void LoadingMovesToTheMenuAndTheSoundIsMutedInGameplayOnly() {
 		Load();
 		Assert.Equal("MainMenu", Application.loadedLevelName);
-		AudioSource sound = Find("BackgroundSound").GetComponent<AudioSource>();
+		AudioSource sound = Player.Find("BackgroundSound").GetComponent<AudioSource>();
 		Assert.False(sound.mute);
 		ToGameplay();
 		Assert.Equal("Gameplay", Application.loadedLevelName);
@@ -75,7 +70,7 @@ public class GameTests : IDisposable {
 		PlayRound();
 		Click("Menu");
 		Assert.Equal("MainMenu", Application.loadedLevelName);
-		Assert.Same(sound, Find("BackgroundSound").GetComponent<AudioSource>());
+		Assert.Same(sound, Player.Find("BackgroundSound").GetComponent<AudioSource>());
 		Assert.False(sound.mute);
 	}
 
@@ -85,13 +80,13 @@ public class GameTests : IDisposable {
 		Load();
 		Click("Hero3");
 		Click("Next");
-		Assert.Null(Find("CharacterPanel"));
+		Assert.Null(Player.Find("CharacterPanel"));
 		Click("Weapon2");
 		Click("Next");
 		Assert.Equal("Gameplay", Application.loadedLevelName);
-		Assert.NotNull(Find("Portrait3"));
-		Assert.Null(Find("Portrait1"));
-		Assert.Null(Find("Portrait2"));
+		Assert.NotNull(Player.Find("Portrait3"));
+		Assert.Null(Player.Find("Portrait1"));
+		Assert.Null(Player.Find("Portrait2"));
 		Assert.Equal("Hit Blue fast!", TextOf("HitFastText"));
 		Assert.Equal(1, GameManager.Instance.SelectedWeapon);
 	}
@@ -100,29 +95,29 @@ public class GameTests : IDisposable {
 	public void TheTabsColourTheirTexts() {
 		Load();
 		Click("Weapons");
-		Assert.NotNull(Find("WeaponPanel"));
-		Assert.Null(Find("CharacterPanel"));
-		Assert.Equal(new Color(1, 1, 1), Find("Weapons").GetComponent<Text>().color);
-		Assert.Equal(new Color(0.5f, 0.5f, 0.5f), Find("Heroes").GetComponent<Text>().color);
+		Assert.NotNull(Player.Find("WeaponPanel"));
+		Assert.Null(Player.Find("CharacterPanel"));
+		Assert.Equal(new Color(1, 1, 1), Player.Find("Weapons").GetComponent<Text>().color);
+		Assert.Equal(new Color(0.5f, 0.5f, 0.5f), Player.Find("Heroes").GetComponent<Text>().color);
 		Click("Heroes");
-		Assert.NotNull(Find("CharacterPanel"));
-		Assert.Equal(new Color(1, 1, 1), Find("Heroes").GetComponent<Text>().color);
-		Assert.Equal(new Color(0.5f, 0.5f, 0.5f), Find("Weapons").GetComponent<Text>().color);
+		Assert.NotNull(Player.Find("CharacterPanel"));
+		Assert.Equal(new Color(1, 1, 1), Player.Find("Heroes").GetComponent<Text>().color);
+		Assert.Equal(new Color(0.5f, 0.5f, 0.5f), Player.Find("Weapons").GetComponent<Text>().color);
 	}
 
 	[Fact]
 	public void PlayDoesNothingInAClosedVoteOrWithALockedWeapon() {
 		Load(VotePeriod.CloseVote);
-		Assert.NotNull(Find("PlayInactive"));
+		Assert.NotNull(Player.Find("PlayInactive"));
 		Click("Next");
 		Click("Next");
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 
 		Engine.Reset();
 		Load();
-		Assert.Null(Find("PlayInactive"));
+		Assert.Null(Player.Find("PlayInactive"));
 		Click("Weapons");
-		Find("Weapon1").GetComponent<UI_WeaponItem>().isLocked = true;
+		Player.Find("Weapon1").GetComponent<UI_WeaponItem>().isLocked = true;
 		Click("Play");
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 	}
@@ -132,10 +127,10 @@ public class GameTests : IDisposable {
 		PlayerPrefs.SetFloat("damage", 0.03125f);
 		Load();
 		Click("Weapons");
-		Assert.False(Find("Weapon2").GetComponent<Button>().interactable);
+		Assert.False(Player.Find("Weapon2").GetComponent<Button>().interactable);
 		Assert.Equal("3125", TextOf("NeedDamage2"));
 		Assert.Equal("you have done 3125", TextOf("DamageDone2"));
-		Assert.Null(Find("UnlockPanel1"));
+		Assert.Null(Player.Find("UnlockPanel1"));
 		Click("Weapon2");
 		Click("Next");
 		Assert.Equal(0, GameManager.Instance.SelectedWeapon);
@@ -145,14 +140,14 @@ public class GameTests : IDisposable {
 	public void ARoundCountsHitsUntilTimeIsUpAndRestartsFresh() {
 		Load();
 		ToGameplay();
-		BeatMask left = Find("MaskLeft").GetComponent<BeatMask>(), right = Find("MaskRight").GetComponent<BeatMask>();
+		BeatMask left = Player.Find("MaskLeft").GetComponent<BeatMask>(), right = Player.Find("MaskRight").GetComponent<BeatMask>();
 		Click("MaskLeft");
 		Frames(2.9f);
 		Assert.Equal(0, left.Damage);
-		Assert.NotNull(Find("CountdownPanel"));
+		Assert.NotNull(Player.Find("CountdownPanel"));
 
 		Frames(0.4f);
-		Assert.Null(Find("CountdownPanel"));
+		Assert.Null(Player.Find("CountdownPanel"));
 		Click("MaskLeft");
 		Click("MaskLeft");
 		Click("MaskRight", true);
@@ -160,11 +155,11 @@ public class GameTests : IDisposable {
 		Assert.Equal(5, left.Damage);
 		Assert.Equal(5, right.Damage);
 		Assert.Equal("10", TextOf("DamageText"));
-		Assert.InRange(Find("TimerImage").GetComponent<Image>().fillAmount, 0.05f, 0.1f);
+		Assert.InRange(Player.Find("TimerImage").GetComponent<Image>().fillAmount, 0.05f, 0.1f);
 
 		Frames(10);
-		Assert.Null(Find("HideElementsOnEnd"));
-		Assert.NotNull(Find("EndLevelMenu"));
+		Assert.Null(Player.Find("HideElementsOnEnd"));
+		Assert.NotNull(Player.Find("EndLevelMenu"));
 		PlayerPrefs.FilePath = prefsFile;
 		Assert.Equal(1, PlayerPrefs.GetInt("playedgames"));
 		Assert.Equal(10, PlayerPrefs.GetFloat("damage") * GameManager.damageMultiplier, 3);
@@ -172,7 +167,7 @@ public class GameTests : IDisposable {
 		Click("Restart");
 		Assert.Equal(0, left.Damage);
 		Frames(3.3f);
-		Assert.Null(Find("EndLevelMenu"));
+		Assert.Null(Player.Find("EndLevelMenu"));
 		Assert.Equal("00", TextOf("DamageText"));
 	}
 
