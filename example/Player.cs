@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -47,7 +48,7 @@ public static class Player {
 				frame();
 			}
 			else if (command[0] == "wait") {
-				double end = clock.Elapsed.TotalSeconds + double.Parse(command[1]);
+				double end = clock.Elapsed.TotalSeconds + double.Parse(command[1], CultureInfo.InvariantCulture);
 				while (clock.Elapsed.TotalSeconds < end && !Application.hasQuit)
 					frame();
 			}

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 
 /// <summary>
@@ -97,7 +98,7 @@ public class DB_Core : MonoBehaviour {
 
 	public static float GetKeyFloat(string key, Dictionary<string, string> dictionary) {
 		if (dictionary.ContainsKey(key)) {
-			return float.Parse(dictionary[key]);
+			return float.Parse(dictionary[key], CultureInfo.InvariantCulture);
 		}
 		else {
 			Debug.LogWarning("Key not found in dictionary - key: " + key);

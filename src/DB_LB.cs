@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 public enum WWWError {
 	NoError,
@@ -44,7 +45,7 @@ public class DB_LB : MonoBehaviour {
 		WWWForm form = new WWWForm();
 		form.AddField("id", ((int)hero).ToString());
 		form.AddField("name", hero.ToString());
-		form.AddField("damagetaken", damage.ToString());
+		form.AddField("damagetaken", damage.ToString(CultureInfo.InvariantCulture));
 		StartCoroutine(new DB_Connect().SendData(URL, form));
 	}
 }

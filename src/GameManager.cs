@@ -128,13 +128,13 @@ public class GameManager : MonoBehaviour {
 
 
 	void BeatManager_onRightHit(object sender, System.EventArgs e) {
-		lastHitRightBeatMask.TakeDamage(Weapon_L[SelectedWeapon].Damage);
-		AddDamage(Weapon_L[SelectedWeapon].Damage);
+		lastHitRightBeatMask.TakeDamage(Weapon_R[SelectedWeapon].Damage);
+		AddDamage(Weapon_R[SelectedWeapon].Damage);
 	}
 
 	void BeatManager_onLeftHit(object sender, System.EventArgs e) {
-		lastHitLeftBeatMask.TakeDamage(Weapon_R[SelectedWeapon].Damage);
-		AddDamage(Weapon_R[SelectedWeapon].Damage);
+		lastHitLeftBeatMask.TakeDamage(Weapon_L[SelectedWeapon].Damage);
+		AddDamage(Weapon_L[SelectedWeapon].Damage);
 	}
 
 	void AddDamage(int damage) {

@@ -58,6 +58,8 @@ public class UI_CharacterSelection : MonoBehaviour {
 		if (GamePrefs.instance != null) {
 			Destroy(GamePrefs.instance);
 			Destroy(GamePrefs.instance.gameObject);
+			// Destroy waits for the frame's end, so the new prefs' Awake must find no instance.
+			GamePrefs.instance = null;
 		}
 		GamePrefs prefs = Instantiate(GamePrefsPrefab).GetComponent<GamePrefs>();
 		prefs.HeroName = PortraitManager.GetSelectedPortrait();

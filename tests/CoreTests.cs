@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -37,6 +38,8 @@ public class CoreTests {
 
 	[Fact]
 	public void LeaderboardSkipsEmptyRowsAndMultipliesDamageBack() {
+		// Server numbers have a dot, also where the device's locale uses a comma.
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		Leaderboard board = new Leaderboard();
 		board.UpdateFromDB("id=9/name=Old/damagetaken=1/");
 		board.UpdateFromDB("id=2/name=Hero2/damagetaken=0.0005/||id=3/name=Hero3/damagetaken=0.00042/|");
@@ -46,6 +49,7 @@ public class CoreTests {
 		Assert.Equal(50f, board.Entries[0].DamageTaken, 3);
 		Assert.Equal(PortraitName.Hero3, board.Entries[1].Portrait);
 		Assert.Equal(42f, board.Entries[1].DamageTaken, 3);
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 	}
 
 	// Runs DB_Connect's coroutine, game time advancing by step each frame, and gives what it raised.

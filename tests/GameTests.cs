@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Threading;
@@ -55,6 +56,7 @@ public class GameTests : IDisposable {
 	static void PlayRound() {
 		Frames(3.3f);
 		Click("MaskLeft");
+		Click("MaskRight");
 		Frames(10.1f);
 	}
 
@@ -82,7 +84,11 @@ public class GameTests : IDisposable {
 		Click("Next");
 		Assert.Null(Player.Find("CharacterPanel"));
 		Click("Weapon2");
-		Click("Next");
+		// Play pressed twice in one frame: the second press replaces the first one's prefs.
+		Button play = Player.Find("Play").GetComponent<Button>();
+		play.onClick.Invoke();
+		play.onClick.Invoke();
+		Engine.Step(0.05f);
 		Assert.Equal("Gameplay", Application.loadedLevelName);
 		Assert.NotNull(Player.Find("Portrait3"));
 		Assert.Null(Player.Find("Portrait1"));
@@ -207,6 +213,8 @@ public class GameTests : IDisposable {
 	public void ARoundsDamageReachesTheLeaderboardInAnOpenVoteOnly() {
 		string url = CoreTests.FreePrefix();
 		HttpListener server = LeaderboardServer.Start(url);
+		// The damage is sent with a dot, also where the device's locale uses a comma.
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		try {
 			Load(VotePeriod.OpenVote, url);
 			for (int round = 1; round <= 3; round++) {
@@ -222,12 +230,13 @@ public class GameTests : IDisposable {
 				for (int i = 0; i < 500 && !ready; i++)
 					Frames(0.01f, 0.01f, true);
 				Assert.True(ready);
-				Assert.Equal(round == 1 ? "5" : "10", TextOf("RankGreen"));
+				Assert.Equal(round == 1 ? "10" : "20", TextOf("RankGreen"));
 				Assert.Equal("0", TextOf("RankRed"));
 			}
 		}
 		finally {
 			server.Stop();
+			CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		}
 	}
 }
