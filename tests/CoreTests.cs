@@ -39,6 +39,7 @@ public class CoreTests {
 	[Fact]
 	public void LeaderboardSkipsEmptyRowsAndMultipliesDamageBack() {
 		// Server numbers have a dot, also where the device's locale uses a comma.
+		CultureInfo culture = CultureInfo.CurrentCulture;
 		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		Leaderboard board = new Leaderboard();
 		board.UpdateFromDB("id=9/name=Old/damagetaken=1/");
@@ -49,7 +50,7 @@ public class CoreTests {
 		Assert.Equal(50f, board.Entries[0].DamageTaken, 3);
 		Assert.Equal(PortraitName.Hero3, board.Entries[1].Portrait);
 		Assert.Equal(42f, board.Entries[1].DamageTaken, 3);
-		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+		CultureInfo.CurrentCulture = culture;
 	}
 
 	// Runs DB_Connect's coroutine, game time advancing by step each frame, and gives what it raised.

@@ -214,6 +214,7 @@ public class GameTests : IDisposable {
 		string url = CoreTests.FreePrefix();
 		HttpListener server = LeaderboardServer.Start(url);
 		// The damage is sent with a dot, also where the device's locale uses a comma.
+		CultureInfo culture = CultureInfo.CurrentCulture;
 		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		try {
 			Load(VotePeriod.OpenVote, url);
@@ -236,7 +237,7 @@ public class GameTests : IDisposable {
 		}
 		finally {
 			server.Stop();
-			CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+			CultureInfo.CurrentCulture = culture;
 		}
 	}
 }
