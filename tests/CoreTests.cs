@@ -104,7 +104,7 @@ public class CoreTests {
 		silent.Start();
 		try {
 			string silentURL = "http://127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port + "/";
-			WWWEventArgs timedOut = Outcome(c => c.SendData(silentURL, new WWWForm()), 0.5f, out success);
+			WWWEventArgs timedOut = Outcome(c => c.SendData(silentURL, new WWWForm()), 0.3f, out success);
 			Assert.Equal(WWWError.TimedOut, timedOut.Error);
 			Assert.InRange(timedOut.TimeElapsed, 2.01f, 3f);
 		}
