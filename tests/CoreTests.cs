@@ -41,16 +41,20 @@ public class CoreTests {
 		// Server numbers have a dot, also where the device's locale uses a comma.
 		CultureInfo culture = CultureInfo.CurrentCulture;
 		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-		Leaderboard board = new Leaderboard();
-		board.UpdateFromDB("id=9/name=Old/damagetaken=1/");
-		board.UpdateFromDB("id=2/name=Hero2/damagetaken=0.0005/||id=3/name=Hero3/damagetaken=0.00042/|");
-		Assert.Equal(2, board.Entries.Count);
-		Assert.Equal(PortraitName.Hero2, board.Entries[0].Portrait);
-		Assert.Equal("Hero2", board.Entries[0].Name);
-		Assert.Equal(50f, board.Entries[0].DamageTaken, 3);
-		Assert.Equal(PortraitName.Hero3, board.Entries[1].Portrait);
-		Assert.Equal(42f, board.Entries[1].DamageTaken, 3);
-		CultureInfo.CurrentCulture = culture;
+		try {
+			Leaderboard board = new Leaderboard();
+			board.UpdateFromDB("id=9/name=Old/damagetaken=1/");
+			board.UpdateFromDB("id=2/name=Hero2/damagetaken=0.0005/||id=3/name=Hero3/damagetaken=0.00042/|");
+			Assert.Equal(2, board.Entries.Count);
+			Assert.Equal(PortraitName.Hero2, board.Entries[0].Portrait);
+			Assert.Equal("Hero2", board.Entries[0].Name);
+			Assert.Equal(50f, board.Entries[0].DamageTaken, 3);
+			Assert.Equal(PortraitName.Hero3, board.Entries[1].Portrait);
+			Assert.Equal(42f, board.Entries[1].DamageTaken, 3);
+		}
+		finally {
+			CultureInfo.CurrentCulture = culture;
+		}
 	}
 
 	// Runs DB_Connect's coroutine, game time advancing by step each frame, and gives what it raised.
