@@ -77,8 +77,8 @@ public class GameManager : MonoBehaviour {
 		}
 
 		// Subscribed once here; RestartGame does not resubscribe.
-		Weapon_L[SelectedWeapon].onHit += BeatManager_onLeftHit;
-		Weapon_R[SelectedWeapon].onHit += BeatManager_onRightHit;
+		Weapon_L[SelectedWeapon].onHit += WeaponL_onHit;
+		Weapon_R[SelectedWeapon].onHit += WeaponR_onHit;
 
 		Portraits[SelectedPortrait].gameObject.SetActive(true);
 		Portraits[SelectedPortrait].Load();
@@ -88,7 +88,7 @@ public class GameManager : MonoBehaviour {
 
 	void Start() {
 		for (int i = 0; i < Portraits[SelectedPortrait].Masks.Count; i++) {
-			Portraits[SelectedPortrait].Masks[i].onClick += BeatManager_onHit;
+			Portraits[SelectedPortrait].Masks[i].onClick += Mask_onClick;
 		}
 		
 		if (Application.isPlaying)
@@ -127,12 +127,12 @@ public class GameManager : MonoBehaviour {
 
 
 
-	void BeatManager_onRightHit(object sender, System.EventArgs e) {
+	void WeaponR_onHit(object sender, System.EventArgs e) {
 		lastHitRightBeatMask.TakeDamage(Weapon_R[SelectedWeapon].Damage);
 		AddDamage(Weapon_R[SelectedWeapon].Damage);
 	}
 
-	void BeatManager_onLeftHit(object sender, System.EventArgs e) {
+	void WeaponL_onHit(object sender, System.EventArgs e) {
 		lastHitLeftBeatMask.TakeDamage(Weapon_L[SelectedWeapon].Damage);
 		AddDamage(Weapon_L[SelectedWeapon].Damage);
 	}
@@ -149,7 +149,7 @@ public class GameManager : MonoBehaviour {
 	/// No damage is dealt on the tap itself: the mask is remembered and the weapon's onHit applies
 	/// it. Taps on a side are ignored while that side's weapon animation plays.
 	/// </summary>
-	void BeatManager_onHit(object sender, HitMaskEventArgs e) {
+	void Mask_onClick(object sender, HitMaskEventArgs e) {
 		var beatmask = sender as BeatMask;
 		if (e.MaskPos == HitMaskSide.Left) {
 			if (!Weapon_L[SelectedWeapon].isPlaying) {
