@@ -161,6 +161,6 @@ public class WWWEventArgs : EventArgs {
 	/// True for any Error other than NoError. The success constructor leaves Error unset.
 	/// </summary>
 	public bool HasError {
-		get { return Error == WWWError.NoError ? false : true; }
+		get { return Error != WWWError.NoError; }
 	}
 }

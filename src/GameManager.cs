@@ -138,7 +138,7 @@ public class GameManager : MonoBehaviour {
 	}
 
 	void AddDamage(int damage) {
-		totalDamage += (float)damage / (float)damageMultiplier;
+		totalDamage += (float)damage / damageMultiplier;
 		// Compares the displayed damage, i.e. after multiplying back.
 		if (TotalDamage > 30f && GamePrefs.instance != null) {
 			HitFastText.text = GamePrefs.instance.HeroNickname + " is about to crash!";
